@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using Order;
+using DAL;
+
+namespace TorbeRia.BdAccess
+{
+    public interface IOrderRepository
+    {
+        OrderViewModel FillOrderCliente(int id);
+        bool CreateOrder(ref DAL.Order order, int UserId, decimal Total);
+        void ActualizaOrder(DAL.Order order);
+        DAL.Order GetOrderById(int id);
+
+        IEnumerable<ClienteComprasViewModel> GetOrdersCliente(int IdCliente);
+    }
+}

@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+using System.Security;
+using System.Web.Security;
+using RPX;
+using TorbeRia.BdAccess;
+using PreBuildGalvevex.Models;
+
+namespace PreBuildGalvevex.Controllers
+{
+    [HandleError]
+    public class HomeController : Controller
+    {
+
+        private IDealRepository dealrepo;
+        private IparceiroRepository _ParceiroRepository;
+        
+        //
+        // Get: /Home/
+        public HomeController() : this(new DealRepository(), new ParceiroRepository()) { }
+        public HomeController(IDealRepository repository, IparceiroRepository parceiroRep)
+        {
+            dealrepo = repository;
+            _ParceiroRepository = parceiroRep;
+        }
+
+
+        public ActionResult Index()
+        {
+
+            DealViewModel v = dealrepo.GetDayDeal();
+
+            return View(dealrepo.GetDayDeal());
+            
+		  }
+
+        public ActionResult About()
+        {
+            return View();
+        }
+         public JsonResult GetVendidos(string id)
+         {
+            return Json(dealrepo.GetQtdVendida(int.Parse(id)).ToArray(), JsonRequestBehavior.AllowGet);
+         }
+
+
+         public ActionResult GetMarkers()
+         {
+             MarkerList a = GetMarkersObjects(1);
+             return Json(a, JsonRequestBehavior.AllowGet);
+         }
+
+
+         public MarkerList GetMarkersObjects(int id)
+         {
+             DealViewModel d = dealrepo.GetDealDetalhe(id);
+             MarkerList a = new MarkerList();
+             a.markers = new List<Marker>();
+             a.markers.Add(new Marker { html = "<img src=\"" + d.Imagem + "\" width=\"50\" height=\"50\" /><br/>" + d.Descricao, lat = d.Latitude, lng = d.Longitude ,label = d.NomeParceiro});
+             return a;
+         }
+    }
+}

@@ -1,0 +1,22 @@
+/*
+ * Declare the contracts for forms sign-in and sign-out and for membership user validation,
+ * creation and password change; CreateUser reports its outcome as a MembershipCreateStatus rather
+ * than a bool.
+ */
+using System.Web;
+using System.Web.Security;
+
+namespace PreBuildGalvevex.Models {
+    public interface IFormsAuthenticationService {
+        void SignIn(string userName, bool createPersistentCookie);
+        void SignOut();
+    }
+
+    public interface IMembershipService {
+        int MinPasswordLength { get; }
+
+        bool ValidateUser(string userName, string password);
+        MembershipCreateStatus CreateUser(string userName, string password, string email);
+        bool ChangePassword(string userName, string oldPassword, string newPassword);
+    }
+}
