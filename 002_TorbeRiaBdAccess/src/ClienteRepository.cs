@@ -19,6 +19,11 @@ namespace TorbeRia.BdAccess
             log = new NLogLogger();
         }
 
+        public IEnumerable<Cliente> GetClientes()
+        {
+            return _entity.Cliente.Select(x => x);
+        }
+
         public Cliente GetClienteById(int id)
         {
             return _entity.Cliente.Where(x => x.Id == id).SingleOrDefault();
@@ -81,6 +86,21 @@ namespace TorbeRia.BdAccess
 
                 Mapper.CreateMap<DadosCliente, Cliente>();
                 Mapper.Map<DadosCliente, Cliente>(SrcCliente, DestCliente);
+                _entity.SaveChanges();
+                return true;
+            }
+            catch (Exception e)
+            {
+                log.Error(e);
+                return false;
+            }
+        }
+
+        public bool InsertCliente(Cliente cliente)
+        {
+            try
+            {
+                _entity.Cliente.AddObject(cliente);
                 _entity.SaveChanges();
                 return true;
             }
@@ -161,6 +181,20 @@ namespace TorbeRia.BdAccess
             return _entity.Cliente.Where(x => x.Email == email && x.IDSocial != idSocial).SingleOrDefault();
         }
 
+        public SettingsViewModel GetClienteSettings(int idCliente)
+        {
+            var email = _entity.Cliente.Where(x => x.Id == idCliente).Select(x => x.Email).SingleOrDefault();
+            return _entity.Settings.Where(x => x.ClienteId == idCliente)
+                                   .Select(x => new SettingsViewModel
+                                              {
+                                                  ClienteId = x.ClienteId,
+                                                  DealExpire = x.DealExpire,
+                                                  FriendReferenced = x.FriendReferenced,
+                                                  PremioAdicionado = x.PremioAdicionado,
+                                                  TemNewsLetter = _entity.EnvioNewsletter.Any(e => e.Email == email)
+                                              }).SingleOrDefault();
+        }
+
         public PremiosViewModel GetClientePremios(int idCliente)
         {
             Premios premios = _entity.Cliente.Include("Premios.TipoPremio").Where(x => x.Id == idCliente).SingleOrDefault().Premios.SingleOrDefault();
@@ -202,7 +236,7 @@ namespace TorbeRia.BdAccess
         }
 
 
-        public void UpdateClienteOrder(Order order, int userId)
+        public void UpdateClienteOrder(DAL.Order order, int userId)
         {
             try
             {

@@ -52,7 +52,7 @@ namespace TorbeRia.BdAccess
                 if (deal == null)
                     return false;
                 deal = GetDealByNome(nome);
-                if (deal == null)
+                if (deal == null || deal.Id != id)
                     return false;
                 return true;
             }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using TorbeRia.Logging;
 using DAL;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 
 namespace TorbeRia.BdAccess
 {

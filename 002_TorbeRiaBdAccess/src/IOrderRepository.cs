@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Order;
+using static TorbeRia.BdAccess.Order;
 using DAL;
 
 namespace TorbeRia.BdAccess

@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using DAL;
 using TorbeRia.Logging;
-using TorbeRia.Repositories.Mappers;
-using Order;
+using static TorbeRia.BdAccess.Order;
 using System.Data;
-using System.Data.Objects;
-using TorbeRia.MailingServices;
+using System.Data.Entity.Core.Objects;
 
 namespace TorbeRia.BdAccess
 {
