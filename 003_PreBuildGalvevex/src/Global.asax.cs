@@ -1,3 +1,5 @@
+using System.ComponentModel;
+using System.ComponentModel.DataAnnotations;
 using System.Web.Mvc;
 using System.Web.Routing;
 using PreBuildGalvevex.Routes;
@@ -25,8 +27,15 @@ namespace PreBuildGalvevex
             );
         }
 
+        // the checkout rules declared in TorbeRia.BdAccess.Order.OrderViewModel, for the DAL.Order that checkout binds
+        public static void RegisterMetadata()
+        {
+            TypeDescriptor.AddProviderTransparent(new AssociatedMetadataTypeTypeDescriptionProvider(typeof(DAL.Order), typeof(TorbeRia.BdAccess.Order.OrderViewModel)), typeof(DAL.Order));
+        }
+
         protected void Application_Start()
         {
+            RegisterMetadata();
             RegisterRoutes(RouteTable.Routes);
         }
     }

@@ -19,4 +19,14 @@ namespace PreBuildGalvevex.Models {
         MembershipCreateStatus CreateUser(string userName, string password, string email);
         bool ChangePassword(string userName, string oldPassword, string newPassword);
     }
+
+    public class FormsAuthenticationService : IFormsAuthenticationService {
+        public void SignIn(string userName, bool createPersistentCookie) {
+            FormsAuthentication.SetAuthCookie(userName, createPersistentCookie);
+        }
+
+        public void SignOut() {
+            FormsAuthentication.SignOut();
+        }
+    }
 }
