@@ -1,7 +1,7 @@
 /*
  * Declare the contracts for forms sign-in and sign-out and for membership user validation,
  * creation and password change; CreateUser reports its outcome as a MembershipCreateStatus rather
- * than a bool.
+ * than a bool. FormsAuthenticationService signs in and out through FormsAuthentication.
  */
 using System.Web;
 using System.Web.Security;
