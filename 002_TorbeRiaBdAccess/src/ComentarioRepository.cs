@@ -21,11 +21,16 @@ namespace TorbeRia.BdAccess
 
         public IEnumerable<Comentario> GetComentáriosDeal(int idDeal)
         {
-            return _entity.Comentario.Include("Cliente").Where(x => x.DealId == idDeal)
-                          .OrderByDescending(x => x.Data).ThenByDescending(x => x.Id);
+            return Recentes().Where(x => x.DealId == idDeal);
         }
 
         public IEnumerable<Comentario> GetUltimosComentários()
+        {
+            return Recentes();
+        }
+
+        // comments with their client, newest first
+        private IQueryable<Comentario> Recentes()
         {
             return _entity.Comentario.Include("Cliente").OrderByDescending(x => x.Data).ThenByDescending(x => x.Id);
         }
@@ -58,7 +63,7 @@ namespace TorbeRia.BdAccess
 
         public Comentario GetUltimoComentarioDeal(int idDeal)
         {
-            return GetComentáriosDeal(idDeal).FirstOrDefault();
+            return Recentes().FirstOrDefault(x => x.DealId == idDeal);
         }
 
         public int GetComentarioDealCount(int idDeal)
