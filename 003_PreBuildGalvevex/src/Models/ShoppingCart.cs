@@ -68,12 +68,17 @@ namespace PreBuildGalvevex.Models
 
         public decimal GetTotalByID(int id)
         {
-            return Linhas().Where(c => c.DealId == id).Sum(c => (decimal?)c.Quantidade * c.Deal.PrecoDesconto) ?? 0;
+            return Total(Linhas().Where(c => c.DealId == id));
         }
 
         public decimal GetTotal()
         {
-            return Linhas().Sum(c => (decimal?)c.Quantidade * c.Deal.PrecoDesconto) ?? 0;
+            return Total(Linhas());
+        }
+
+        private static decimal Total(IQueryable<Cart> linhas)
+        {
+            return linhas.Sum(c => (decimal?)c.Quantidade * c.Deal.PrecoDesconto) ?? 0;
         }
 
         /// <summary>
