@@ -52,7 +52,7 @@ PY
     bash "$ROOT/run.sh" stop
     mkdir -p "$RUN"
     sed "s#WEB_ROOT#$WEB#; s#/tmp/galvevex-nginx#$RUN#g" "$ROOT/nginx.conf" > "$RUN/nginx.conf"
-    (cd "$WEB" && nohup fastcgi-mono-server4 /applications=/:"$WEB" /socket=tcp:127.0.0.1:9000 < /dev/null > "$RUN/fastcgi.log" 2>&1 & echo $! > "$RUN/fastcgi.pid")
+    cd "$WEB"; nohup fastcgi-mono-server4 /applications=/:"$WEB" /socket=tcp:127.0.0.1:9000 < /dev/null > "$RUN/fastcgi.log" 2>&1 & echo $! > "$RUN/fastcgi.pid"
     nginx -c "$RUN/nginx.conf"
     echo "the site: http://localhost:61510/"
     ;;
