@@ -41,6 +41,15 @@ namespace Tests
         }
 
         [Fact]
+        public void AValidCommentAfterARefusedOneIsStored()
+        {
+            var cliente = Db.NewCliente();
+            Assert.False(Post(cliente.Id, "997", "Sem promoção"));
+            Assert.True(new ComentarioRepository().CreateComentario(new NameValueCollection { { "DealId", "1" }, { "Texto", "Depois " + cliente.Id } }));
+            Assert.Equal("Depois " + cliente.Id, repository.GetUltimoComentarioDeal(1).Texto);
+        }
+
+        [Fact]
         public void DealWithoutCommentsHasNoLastComment()
         {
             Assert.Null(repository.GetUltimoComentarioDeal(99));
