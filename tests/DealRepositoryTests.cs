@@ -59,6 +59,14 @@ namespace Tests
         }
 
         [Fact]
+        public void UpdateOrderDetailDealGivesUnitPriceAndTotal()
+        {
+            var res = repository.UpdateOrderDetailDeal(2, 3);
+            Assert.Equal(45M, res.ValorUn);
+            Assert.Equal(135M, res.Total);
+        }
+
+        [Fact]
         public void PartnerComesWithItsLocations()
         {
             var parceiros = new ParceiroRepository();

@@ -142,7 +142,7 @@ namespace TorbeRia.BdAccess
         public ResultActualizar UpdateOrderDetailDeal(int id, int qtd)
         {
             Deal deal = GetDeal(id);
-            var res = new ResultActualizar();
+            var res = new ResultActualizar { ValorUn = deal.PrecoDesconto, Total = deal.PrecoDesconto * qtd };
             return res;
         }
     }
