@@ -138,6 +138,12 @@ namespace Tests
             NVPAPICaller.Paid = true;
             try
             {
+                var outro = SignedIn(Db.NewCliente().Id);
+                outro.Setup(c => c.Request.QueryString).Returns(HttpUtility.ParseQueryString(redirect.Split('?')[1]));
+                outro.Setup(c => c.Request.Cookies).Returns(cookies);
+                Assert.Equal("CheckoutError", ((ViewResult)new CheckoutController().With(outro.Object).CheckoutOK()).ViewName);
+                Assert.False(new OrderRepository().GetOrderById(orderId).Pendente);
+
                 var paid = (ViewResult)new CheckoutController().With(context.Object).CheckoutOK();
                 Assert.Equal("", paid.ViewName);
             }

@@ -84,15 +84,21 @@ namespace PreBuildGalvevex.Controllers {
 
         }
 
+        [Authorize]
         public ActionResult CheckoutOK() {
             NVPAPICaller payPalCaller = new NVPAPICaller();
 
             string retMsg = "";
             string token = Request.QueryString["token"];
             string PayerID = Request.QueryString["payerId"];
-            int id = int.Parse(Request.Cookies[token + "-order"].Value);
+            HttpCookie cookie = Request.Cookies[token + "-order"];
+            if (cookie == null)
+                return View("CheckoutError");
+            int id = int.Parse(cookie.Value);
       
             DAL.Order order = _repository.GetOrderById(id);
+            if (order == null || order.IdCliente != int.Parse(User.Identity.Name))
+                return View("CheckoutError");
 
             bool ret = payPalCaller.GetShippingDetails(token, ref PayerID, ref order, ref retMsg);
             if (ret)
