@@ -22,6 +22,17 @@ namespace Tests
             var marker = ((MarkerList)((JsonResult)home.GetMarkers()).Data).markers.Single();
             Assert.Equal("Restaurante Ribeira", marker.label);
             Assert.Equal(JsonRequestBehavior.AllowGet, ((JsonResult)home.GetMarkers()).JsonRequestBehavior);
+
+            // the popup is HTML, so the deal's text goes in encoded
+            Db.Execute("UPDATE Deal SET Descricao = 'Jantar & vinho' WHERE Id = 1");
+            try
+            {
+                Assert.EndsWith("<br/>Jantar &amp; vinho", ((MarkerList)((JsonResult)new HomeController().GetMarkers()).Data).markers.Single().html);
+            }
+            finally
+            {
+                Db.Execute("UPDATE Deal SET Descricao = 'Jantar para dois' WHERE Id = 1");
+            }
         }
 
         [Fact]

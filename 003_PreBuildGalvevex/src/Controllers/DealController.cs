@@ -185,8 +185,8 @@ namespace PreBuildGalvevex.Controllers
             MarkerList mkls = new MarkerList();
             mkls.markers = new List<Marker>();
             // The popup html is built by string concatenation: a 50x50 image, a line break, then
-            // the description.
-            mkls.markers.Add(new Marker() { html = "<img src=\"" + dealmvm.Imagem + "\" width=\"50\" height=\"50\" /><br/>" + dealmvm.Descricao, lat = dealmvm.Latitude, lng = dealmvm.Longitude, label = dealmvm.NomeParceiro });
+            // the description, both HTML-encoded.
+            mkls.markers.Add(new Marker() { html = "<img src=\"" + HttpUtility.HtmlAttributeEncode(dealmvm.Imagem) + "\" width=\"50\" height=\"50\" /><br/>" + HttpUtility.HtmlEncode(dealmvm.Descricao), lat = dealmvm.Latitude, lng = dealmvm.Longitude, label = dealmvm.NomeParceiro });
 
             return mkls;
         

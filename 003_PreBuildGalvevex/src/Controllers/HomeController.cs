@@ -59,7 +59,7 @@ namespace PreBuildGalvevex.Controllers
              DealViewModel d = dealrepo.GetDealDetalhe(id);
              MarkerList a = new MarkerList();
              a.markers = new List<Marker>();
-             a.markers.Add(new Marker { html = "<img src=\"" + d.Imagem + "\" width=\"50\" height=\"50\" /><br/>" + d.Descricao, lat = d.Latitude, lng = d.Longitude ,label = d.NomeParceiro});
+             a.markers.Add(new Marker { html = "<img src=\"" + HttpUtility.HtmlAttributeEncode(d.Imagem) + "\" width=\"50\" height=\"50\" /><br/>" + HttpUtility.HtmlEncode(d.Descricao), lat = d.Latitude, lng = d.Longitude ,label = d.NomeParceiro});
              return a;
          }
     }
