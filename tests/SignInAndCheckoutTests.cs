@@ -4,10 +4,12 @@ using System.Security.Principal;
 using System.Threading;
 using System.Web;
 using System.Web.Mvc;
+using System.Web.Routing;
 using Moq;
 using PreBuildGalvevex;
 using PreBuildGalvevex.Controllers;
 using PreBuildGalvevex.Models;
+using RPX.Web.MVC.Extensions;
 using TorbeRia.BdAccess;
 using Xunit;
 
@@ -18,6 +20,7 @@ namespace Tests
         static SignInAndCheckoutTests()
         {
             MvcApplication.RegisterMetadata();
+            MvcApplication.RegisterRoutes(RouteTable.Routes);
         }
 
         private static string SignIn(string token, string returnUrl, out ActionResult result)
@@ -46,6 +49,16 @@ namespace Tests
             Assert.Equal(id, SignIn(token, "/", out result));
             Assert.NotEqual(id, SignIn(token + "b", "/", out result));
             Assert.Equal("Cliente", new OrderRepository().FillOrderCliente(int.Parse(id)).PrimeiroNome);
+
+            // the sign-in form's token URL names this site and brings the whole return URL back
+            var login = Web.Context();
+            login.Setup(c => c.Request.Url).Returns(new Uri("http://loja.example/RPXAuthentication/Login"));
+            login.Setup(c => c.Request.ApplicationPath).Returns("/");
+            login.Setup(c => c.Response.ApplyAppPathModifier(It.IsAny<string>())).Returns((string path) => path);
+            var html = new HtmlHelper(new ViewContext { HttpContext = login.Object, RouteData = new RouteData() }, new Mock<IViewDataContainer>().Object);
+            var tokenUrl = new Uri(html.RPXTokenUrl("/Checkout/CheckoutOK?token=a&PayerID=b"));
+            Assert.Equal("loja.example", tokenUrl.Host);
+            Assert.Equal("/Checkout/CheckoutOK?token=a&PayerID=b", HttpUtility.ParseQueryString(tokenUrl.Query)["ReturnUrl"]);
         }
 
         [Fact]

@@ -7,7 +7,7 @@ namespace RPX.Web.MVC.Extensions
     {
         public static string RPXTokenUrl(this HtmlHelper htmlHelper, string url)
         {
-            return "http://localhost:61510/RPXAuthentication/HandleResponse?ReturnUrl=" + url;
+            return new UrlHelper(htmlHelper.ViewContext.RequestContext).Action("HandleResponse", "RPXAuthentication", new { ReturnUrl = url }, htmlHelper.ViewContext.HttpContext.Request.Url.Scheme);
         }
 
         public static string RPXRealm(this HtmlHelper htmlHelper)
