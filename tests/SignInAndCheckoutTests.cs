@@ -6,6 +6,8 @@ using System.Web;
 using System.Web.Mvc;
 using System.Web.Routing;
 using Moq;
+using NLog.Config;
+using NLog.Targets;
 using PreBuildGalvevex;
 using PreBuildGalvevex.Controllers;
 using PreBuildGalvevex.Models;
@@ -90,12 +92,12 @@ namespace Tests
             Assert.Equal("Silva", model.UltimoNome);
         }
 
-        private static ActionResult Post(CheckoutController checkout, string primeiroNome, string codPostal, string telefone)
+        private static ActionResult Post(CheckoutController checkout, string primeiroNome, string codPostal, string telefone, string email = "ana@example.com")
         {
             var form = new FormCollection
             {
                 { "PrimeiroNome", primeiroNome }, { "UltimoNome", "Sousa" }, { "Morada", "Rua B 3" }, { "CodPostal", codPostal },
-                { "Localidade", "Lisboa" }, { "Telefone", telefone }, { "Email", "ana@example.com" }
+                { "Localidade", "Lisboa" }, { "Telefone", telefone }, { "Email", email }
             };
             var order = (DAL.Order)new DefaultModelBinder().BindModel(checkout.ControllerContext, new ModelBindingContext
             {
@@ -167,6 +169,19 @@ namespace Tests
             var order = new OrderRepository().GetOrderById(orderId);
             Assert.True(order.Pendente);
             Assert.StartsWith("TX-", order.IdPaypal);
+        }
+
+        [Fact]
+        public void AnOrderThatIsNotSavedStopsTheCheckoutAndIsLogged()
+        {
+            var log = new MemoryTarget();
+            SimpleConfigurator.ConfigureForTargetLogging(log, NLog.LogLevel.Error);
+            var context = SignedIn(Db.NewCliente().Id);
+            new DealController().With(context.Object).Comprar(1, false);
+            var checkout = new CheckoutController().With(context.Object);
+            Assert.Equal("CheckoutError", ((ViewResult)Post(checkout, "Ana", "1000-123", "", new string('a', 100) + "@example.com")).ViewName);
+            Assert.Equal(20M, ShoppingCart.GetCart(context.Object).GetTotal());
+            Assert.Contains(log.Logs, l => l.Contains("OrderRepository.CreateOrder"));
         }
     }
 }

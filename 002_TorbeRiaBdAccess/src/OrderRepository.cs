@@ -59,8 +59,9 @@ namespace TorbeRia.BdAccess
 
                 return true;
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                log.Error(e);
                 return false;
             }
         }

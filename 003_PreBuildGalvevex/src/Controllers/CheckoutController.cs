@@ -46,7 +46,8 @@ namespace PreBuildGalvevex.Controllers {
                 ShoppingCart cart = ShoppingCart.GetCart(HttpContext);
                
                 // Process the order
-               _repository.CreateOrder(ref order, int.Parse(User.Identity.Name), cart.GetTotal());
+               if (!_repository.CreateOrder(ref order, int.Parse(User.Identity.Name), cart.GetTotal()))
+                    return View("CheckoutError");
                 cart.CreateOrder(order);
 
                 NVPAPICaller payPalCaller = new NVPAPICaller();
