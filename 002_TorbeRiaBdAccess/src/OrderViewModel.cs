@@ -1,8 +1,9 @@
 /*
  * Declares the checkout rules for an order: the nested OrderViewModel carries validation and
- * display attributes that apply to Order through MetadataType. Name, address, postcode, locality
- * and e-mail are required, and the phone is optional but checked by pattern. Id, date, client and
- * total are kept out of generated forms.
+ * display attributes that apply to DAL.Order, the order that checkout binds, through the metadata
+ * provider that the site registers at start (MvcApplication.RegisterMetadata). Name, address,
+ * postcode, locality and e-mail are required, and the phone is optional but checked by pattern.
+ * Id, date, client and total are kept out of generated forms.
  */
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
