@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using RPXLib.Data;
 using TorbeRia.BdAccess;
 using Xunit;
 
@@ -19,6 +20,9 @@ namespace Tests
             var settings = repository.GetClienteSettings(cliente.Id);
             Assert.NotNull(settings);
             Assert.True(settings.TemNewsLetter);
+
+            // a profile without an address still makes a client
+            Assert.NotNull(repository.InsertClienteRPX(new RPXAuthenticationDetails { Identifier = "http://id/" + Guid.NewGuid().ToString("N"), Name = new RPXName { Formatted = "Rui" } }));
         }
 
         [Fact]

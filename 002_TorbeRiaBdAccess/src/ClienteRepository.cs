@@ -125,7 +125,7 @@ namespace TorbeRia.BdAccess
                     Referencia = Guid.NewGuid().ToString().Replace("-", ""),
                     UriImagem = authenticationDetails.PhotoUrl ?? "~/Content/images/ecyu2wwn.gif",
                     Email = authenticationDetails.VerifiedEmail ?? authenticationDetails.Email,
-                    Localidade = authenticationDetails.Address.Region,
+                    Localidade = authenticationDetails.Address != null ? authenticationDetails.Address.Region : null,
                     Telefone = authenticationDetails.PhoneNumber
                 };
 
