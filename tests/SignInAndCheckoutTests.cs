@@ -118,6 +118,7 @@ namespace Tests
         {
             var context = SignedIn(Db.NewCliente().Id);
             context.Setup(c => c.Response.Cookies).Returns(new HttpCookieCollection());
+            new DealController().With(context.Object).Comprar(1, false);
             var checkout = new CheckoutController().With(context.Object);
             var result = Post(checkout, primeiroNome, codPostal, telefone) as ViewResult;
             Assert.Equal(valid, checkout.ModelState.IsValid);

@@ -197,7 +197,7 @@ namespace TorbeRia.BdAccess
 
         public PremiosViewModel GetClientePremios(int idCliente)
         {
-            Premios premios = _entity.Cliente.Include("Premios.TipoPremio").Where(x => x.Id == idCliente).SingleOrDefault().Premios.SingleOrDefault();
+            Premios premios = _entity.Cliente.Include("Premios.TipoPremio").Where(x => x.Id == idCliente).SingleOrDefault()?.Premios.SingleOrDefault();
 
             return premios == null ? null : new PremiosViewModel()
                                    {
@@ -229,8 +229,9 @@ namespace TorbeRia.BdAccess
                 UpdateTemNewsletter(email, settings.TemNewsLetter);
                 return true;
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                log.Error(e);
                 return false;
             }
         }

@@ -103,7 +103,7 @@ namespace TorbeRia.BdAccess
         {
             string auxdesconto = (1M - (deal.PrecoDesconto * 100 / deal.PrecoVenda / 100)).ToString("P0",CultureInfo.InvariantCulture);
             Parceiro parceiro = (from p in _entity.Parceiro.Include("GeoLocal") where p.Id == deal.ParceiroId select p).SingleOrDefault();
-            GeoLocal geo = parceiro.GeoLocal.First();
+            GeoLocal geo = parceiro.GeoLocal.FirstOrDefault() ?? new GeoLocal();
             List<string> lstdetalhe = new List<string>();
             foreach (Detalhe item in deal.Detalhe)
             {

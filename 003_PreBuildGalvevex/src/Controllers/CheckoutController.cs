@@ -54,11 +54,11 @@ namespace PreBuildGalvevex.Controllers {
 
                 string retMsg = "";
                 string token = "";
-                string total = string.Format("{0:#.##}", order.Total);
+                string total = string.Format("{0:0.##}", order.Total);
                 total = total.Replace(',', '.');
 
 
-                if (total != null) {
+                if (order.Total > 0) {
                     bool ret = payPalCaller.ShortcutExpressCheckout(total, ref token, ref retMsg);
                     if (ret) {
                         Response.Cookies.Add(new HttpCookie(token, total));
@@ -115,7 +115,7 @@ namespace PreBuildGalvevex.Controllers {
             }
 
 
-            string total = string.Format("{0:#.##}", order.Total);
+            string total = string.Format("{0:0.##}", order.Total);
             total = total.Replace(',', '.');
             NVPCodec decoder = new NVPCodec();
             ret = payPalCaller.ConfirmPayment(total, token, PayerID, ref decoder ,ref retMsg);
