@@ -76,8 +76,7 @@ namespace TorbeRia.BdAccess
                 list.Add(new UltimosViewModel { Nome = item.Texto, Descricao = item.Descricao, Data = item.Data,DealId=item.Id,DealLink=""
                 ,Disponivel=item.Disponivel,Image=item.Artigo.Imagem,Preco=item.PrecoDesconto,Valor=item.PrecoVenda,Poupa=(item.PrecoVenda-item.PrecoDesconto),Comprados=item.TotalComprado});
             }
-            IEnumerable<UltimosViewModel> ie = list;
-            return ie;
+            return list;
         }
 
         public SideDealViewModel GetSideDeal()
@@ -142,8 +141,7 @@ namespace TorbeRia.BdAccess
         public ResultActualizar UpdateOrderDetailDeal(int id, int qtd)
         {
             Deal deal = GetDeal(id);
-            var res = new ResultActualizar { ValorUn = deal.PrecoDesconto, Total = deal.PrecoDesconto * qtd };
-            return res;
+            return new ResultActualizar { ValorUn = deal.PrecoDesconto, Total = deal.PrecoDesconto * qtd };
         }
     }
 

@@ -85,7 +85,7 @@ namespace TorbeRia.BdAccess
         {
             var query = _entity.ExecuteFunction<ClienteCompras>("PesqOrderDetails", new ObjectParameter("fIdCliente", IdCliente), new ObjectParameter("fOrder", 0));
 
-            var cc = query.Select(y => new ClienteComprasViewModel
+            return query.Select(y => new ClienteComprasViewModel
             {
                 Descricao = y.Nome,
                 Quantidade = y.NUnidades,
@@ -98,8 +98,6 @@ namespace TorbeRia.BdAccess
                 TemDesconto = (y.TemDesconto == null) ? false : (bool)y.TemDesconto,
                 ValorDesconto = (y.ValorDesconto == null) ? 0 : y.ValorDesconto,
             });
-
-            return cc;
         }
     }
 }

@@ -31,8 +31,6 @@ namespace PreBuildGalvevex.Controllers
         public ActionResult Index()
         {
 
-            DealViewModel v = dealrepo.GetDayDeal();
-
             return View(dealrepo.GetDayDeal());
             
 		  }
@@ -49,18 +47,18 @@ namespace PreBuildGalvevex.Controllers
 
          public ActionResult GetMarkers()
          {
-             MarkerList a = GetMarkersObjects(1);
-             return Json(a, JsonRequestBehavior.AllowGet);
+             MarkerList mrkls = GetMarkersObjects(1);
+             return Json(mrkls, JsonRequestBehavior.AllowGet);
          }
 
 
          public MarkerList GetMarkersObjects(int id)
          {
-             DealViewModel d = dealrepo.GetDealDetalhe(id);
-             MarkerList a = new MarkerList();
-             a.markers = new List<Marker>();
-             a.markers.Add(new Marker { html = "<img src=\"" + HttpUtility.HtmlAttributeEncode(d.Imagem) + "\" width=\"50\" height=\"50\" /><br/>" + HttpUtility.HtmlEncode(d.Descricao), lat = d.Latitude, lng = d.Longitude ,label = d.NomeParceiro});
-             return a;
+             DealViewModel dealmvm = dealrepo.GetDealDetalhe(id);
+             MarkerList mkls = new MarkerList();
+             mkls.markers = new List<Marker>();
+             mkls.markers.Add(new Marker { html = "<img src=\"" + HttpUtility.HtmlAttributeEncode(dealmvm.Imagem) + "\" width=\"50\" height=\"50\" /><br/>" + HttpUtility.HtmlEncode(dealmvm.Descricao), lat = dealmvm.Latitude, lng = dealmvm.Longitude ,label = dealmvm.NomeParceiro});
+             return mkls;
          }
     }
 }
