@@ -5,7 +5,7 @@
 #   stop:  stops the site that start started
 set -eu
 ROOT=$(cd "$(dirname "$0")" && pwd)
-WEB="$ROOT/003_PreBuildGalvevex"
+WEB="$ROOT/PreBuildGalvevex"
 RUN=/tmp/galvevex
 export MONO_IOMAP=all
 
@@ -27,12 +27,12 @@ database() {
     CREATE USER IF NOT EXISTS 'galvevex'@'localhost' IDENTIFIED BY 'galvevex';
     CREATE USER IF NOT EXISTS 'galvevex'@'127.0.0.1' IDENTIFIED BY 'galvevex';
     GRANT ALL ON galvevex.* TO 'galvevex'@'localhost'; GRANT ALL ON galvevex.* TO 'galvevex'@'127.0.0.1';"
-  mysql galvevex < "$ROOT/001_DAL/Database/galvevex.sql"
+  mysql galvevex < "$ROOT/DAL/Database/galvevex.sql"
 }
 
 build() {
   dotnet build "$ROOT/tests/Tests.csproj" -nologo -v q
-  dotnet build "$ROOT/003_PreBuildGalvevex/PreBuildGalvevex.csproj" -nologo -v q
+  dotnet build "$ROOT/PreBuildGalvevex/PreBuildGalvevex.csproj" -nologo -v q
 }
 
 case "${1:-}" in
